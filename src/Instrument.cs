@@ -14,7 +14,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
     /// Represents an instance of a Model that can have a presuggested
     /// port connectivity.
     /// </summary>
-    public class Instrument : IInstrument
+    public class Instrument : IInstrument, IInstrumentConfigure, IInstrumentConsumer
     {
         #region Public ReadOnly Fields
 

@@ -133,12 +133,11 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         {
             lock (mModelLibraryLock)
             {
-                // The check uses the description name, but the key added is the model's resolved
-                // Name. When the identification name differs, the check does not catch it and Add
-                // can throw on a duplicate key.
-                if( ! InstrumentModelExists( ModelDescription.name ) )
+                // The check uses the model's resolved Name, the key it is added under, which comes
+                // from the identification name before the description name.
+                Model tempModelObject = new Model(ModelDescription);
+                if( ! InstrumentModelExists( tempModelObject.Name ) )
                 {
-                    Model tempModelObject = new Model(ModelDescription);
                     mModelLibrary.Add(tempModelObject.Name, tempModelObject);
                 }
                 // The result is true whether or not the model was added.

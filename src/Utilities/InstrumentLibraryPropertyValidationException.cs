@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 
 namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
@@ -46,6 +47,19 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
         public InstrumentLibraryPropertyValidationException(string messageTemplate, string name, string value,
             string limits)
             : base(string.Format(messageTemplate, name, value, limits))
+        {
+            PropertyName = name;
+            Value = value;
+            Limits = limits;
+        }
+
+        /// <summary>
+        /// For derived exceptions whose template takes more arguments: name as {0}, value as {1},
+        /// limits as {2} and the further arguments after them.
+        /// </summary>
+        protected InstrumentLibraryPropertyValidationException(string messageTemplate, string name, string value,
+            string limits, params string[] furtherArguments)
+            : base(string.Format(messageTemplate, new[] { name, value, limits }.Concat(furtherArguments).ToArray()))
         {
             PropertyName = name;
             Value = value;
