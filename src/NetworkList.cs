@@ -46,7 +46,11 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
                 foreach (List<AtmlPort> network in joinedNetworks)
                 {
                     remainingNetworks.Remove(network);
-                    reachedPorts.AddRange(network.Where(port => !reachedPorts.Any(reached => PortsAreEqual(port, reached))));
+                    foreach (AtmlPort port in network)
+                    {
+                        if (!reachedPorts.Any(reached => PortsAreEqual(port, reached)))
+                            reachedPorts.Add(port);
+                    }
                 }
                 joinedNetwork = joinedNetworks.Count > 0;
             }
@@ -63,8 +67,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         private static bool PortsAreEqual(AtmlPort portA, AtmlPort portB)
         {
             return portA.PortName == portB.PortName
-                && (portA as AtmlResourcePort)?.ResourceName == (portB as AtmlResourcePort)?.ResourceName
-                && (portA is AtmlResourcePort) == (portB is AtmlResourcePort);
+                && (portA as AtmlResourcePort)?.ResourceName == (portB as AtmlResourcePort)?.ResourceName;
         }
     }
 }

@@ -28,7 +28,11 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Tests
         [Fact]
         public void AddedModelIsListedWithItsDescription()
         {
+            ModelDescription renamed = Descriptions.PowerSupply();
+            renamed.name = "Renamed";
+            Assert.True(mModels.TryAddModel(renamed));
             Assert.Contains("DCPower2", mModels.GetModelList());
+            Assert.DoesNotContain("Renamed", mModels.GetModelList());
             Assert.Equal("SMU", mModels.GetModelDesignator("DCPower2"));
             mModels.GetModelCategory("dcpower2", out string category, out string subcategory);
             Assert.Equal(("Power", "SMU"), (category, subcategory));

@@ -1,11 +1,8 @@
-using System;
-
 namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
 {
     /// <summary>
     /// Thrown when a port list property value names ports that the property does not define.
     /// </summary>
-    [Serializable]
     public class InstrumentLibraryPortListPropertyValidationException : InstrumentLibraryPropertyValidationException
     {
         public string UndefinedPorts { get; }
@@ -27,7 +24,6 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
     /// <summary>
     /// Thrown when a file property value is not a path of the property's path type or not of an allowed file type.
     /// </summary>
-    [Serializable]
     public class InstrumentLibraryFilePropertyValidationException : InstrumentLibraryPropertyValidationException
     {
         /// <summary>
@@ -67,7 +63,6 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
     /// <summary>
     /// Thrown when a string property value does not match the property's regular expression.
     /// </summary>
-    [Serializable]
     public class InstrumentLibraryStringPropertyValidationException : InstrumentLibraryPropertyValidationException
     {
         public string Description { get; }
