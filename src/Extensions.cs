@@ -8,9 +8,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
     {
         internal static bool EqualsOrdinalIgnoreCase(this string objA, string objB)
         {
-            // Despite the method name, this compares with invariant-culture rules, not ordinal
-            // ones.
-            return string.Equals(objA, objB, StringComparison.InvariantCultureIgnoreCase);
+            return string.Equals(objA, objB, StringComparison.OrdinalIgnoreCase);
         }
     }
 

@@ -87,25 +87,33 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         ///</exception>
         public Model GetModel(string modelName)
         {
-            if (!InstrumentModelExists(modelName))
+            lock (mModelLibraryLock)
             {
-                throw new InstrumentLibraryException(string.Format(ErrorMessages.ErrorLibraryModelNotFound, modelName));
-            }
+                if (!InstrumentModelExists(modelName))
+                {
+                    throw new InstrumentLibraryException(string.Format(ErrorMessages.ErrorLibraryModelNotFound, modelName));
+                }
 
-            // This read happens outside the lock, so a concurrent refresh could remove the key
-            // between the check and the lookup.
-            return mModelLibrary[modelName];
+                // The check and the lookup are under one lock, so a refresh cannot come between them.
+                return mModelLibrary[modelName];
+            }
         }
 
         public string[] GetErrorList()
         {
-            return this.mModelLibrary.Values
-                .Where(model => model.ContainsErrors)
-                .Select(model => model.GetErrorString())
-                .ToArray();
+            lock (mModelLibraryLock)
+            {
+                return this.mModelLibrary.Values
+                    .Where(model => model.ContainsErrors)
+                    .Select(model => model.GetErrorString())
+                    .ToArray();
+            }
         }
 
-        public bool ContainsErrors => this.mModelLibrary.Values.Any((model) => model.ContainsErrors);
+        public bool ContainsErrors
+        {
+            get { lock (mModelLibraryLock) { return this.mModelLibrary.Values.Any((model) => model.ContainsErrors); } }
+        }
 
         #endregion
 
@@ -181,7 +189,10 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         {
             try
             {
-                return mModelLibrary[modelName].Designator;
+                lock (mModelLibraryLock)
+                {
+                    return mModelLibrary[modelName].Designator;
+                }
             }
             catch (KeyNotFoundException)
             {
@@ -193,9 +204,12 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         {
             try
             {
-                Model model = mModelLibrary[modelName];
-                category = model.Category;
-                subcategory = model.Subcategory;
+                lock (mModelLibraryLock)
+                {
+                    Model model = mModelLibrary[modelName];
+                    category = model.Category;
+                    subcategory = model.Subcategory;
+                }
             }
             catch (KeyNotFoundException)
             {
@@ -214,7 +228,10 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         {
             try
             {
-                return mModelLibrary[modelName].GetPortNames();
+                lock (mModelLibraryLock)
+                {
+                    return mModelLibrary[modelName].GetPortNames();
+                }
             }
             catch (KeyNotFoundException)
             {

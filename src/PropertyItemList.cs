@@ -111,9 +111,8 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
                 return false;
             }
 
-            // Properties are compared by reference, so two separately built lists with equal
-            // contents are not equal under == even though Equals returns true.
-            return (a.Name == b.Name) && (a.Properties == b.Properties);
+            // Compared by value, as Equals compares them.
+            return a.Equals(b);
         }
 
         /// <summary>
@@ -137,9 +136,8 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         /// </returns>
         public override int GetHashCode()
         {
-            // The hash uses the collection's reference hash, so lists that Equals treats as equal
-            // can hash differently.
-            return Name.GetHashCode() ^ Properties.GetHashCode();
+            // Uses only what Equals compares, so lists that are equal by value hash alike.
+            return Name.GetHashCode() ^ Properties.Count;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.PinMapFramework.InstrumentLibrary.ATML;
 using NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities;
@@ -43,6 +44,9 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Tests
             Assert.DoesNotContain(userProperties[0].Properties.Cast<PropertyItem>(), property => property.Name == "Driver");
             PropertyItem resourceName = (PropertyItem)userProperties[1].Properties[0];
             Assert.Equal(("Resource Name", "SMU1/0"), (resourceName.Name, resourceName.StringValue));
+            PropertyItemList[] again = mModels.GetModelUserProperties("DCPower2");
+            Assert.True(userProperties[0] == again[0]);
+            Assert.Single(new HashSet<PropertyItemList> { userProperties[0], again[0] });
 
             var error = Assert.Throws<InstrumentLibraryException>(() => mModels.GetModelDesignator("DMM"));
             Assert.Contains("DMM", error.Message);

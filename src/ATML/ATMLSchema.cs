@@ -406,7 +406,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.ATML
 
         private bool FileHasLegalExtension(string filepath)
         {
-            string pattern = string.Join("|", FileExtensionElements.Select(fe => fe.Extension).ToArray()).Replace("*", string.Empty);
+            string pattern = "^(?:" + string.Join("|", FileExtensionElements.Select(fe => Regex.Escape(fe.Extension).Replace(@"\*", ".*")).ToArray()) + ")$";
             return System.Text.RegularExpressions.Regex.IsMatch(System.IO.Path.GetExtension(filepath), pattern, RegexOptions.IgnoreCase);
         }
 

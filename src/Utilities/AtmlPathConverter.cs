@@ -61,12 +61,12 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
         }
 
         /// <summary>
-        /// An empty value makes the indexing throw IndexOutOfRangeException rather than report
-        /// missing quotes.
+        /// An empty value counts as missing its quotes.
         /// </summary>
         private bool CheckForMissingStringQuotes(string source)
         {
-            return !CheckForOccurenceOfSpecificCharAtIndex(source, 0, mQuotationChars)
+            return source.Length == 0
+                   || !CheckForOccurenceOfSpecificCharAtIndex(source, 0, mQuotationChars)
                    || !CheckForOccurenceOfSpecificCharAtIndex(source, source.Length - 1, mQuotationChars);
         }
 

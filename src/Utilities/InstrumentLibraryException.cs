@@ -35,14 +35,16 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
         protected InstrumentLibraryException(SerializationInfo serializationInfo, StreamingContext streamingContext)
             : base(serializationInfo, streamingContext)
         {
+            SchemaValidationError = serializationInfo.GetBoolean(nameof(SchemaValidationError));
         }
 
         /// <summary>
-        /// SchemaValidationError is not serialised, so it reads false after deserialisation.
+        /// SchemaValidationError is serialised with the exception and restored from it.
         /// </summary>
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             base.GetObjectData(info, context);
+            info.AddValue(nameof(SchemaValidationError), SchemaValidationError);
         }
     }
 }
