@@ -193,14 +193,14 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         /// <returns>The array of configurable properties</returns>
         public PropertyItemList[] GetUserProperties()
         {
-            List<PropertyItemList> portItemList = new();
+            List<PropertyItemList> propertyItemLists = new();
 
             // One entry is returned per resource, including resources whose properties are all
             // internal, which then appear with an empty list.
             foreach (string resourceName in mResourceProperties.Keys)
             {
                 PropertyItemList resourceProperties = new(resourceName);
-                foreach (ATML.PropertyItem propertyItem in mResourceProperties[resourceName])
+                foreach (PropertyItem propertyItem in mResourceProperties[resourceName])
                 {
                     if (propertyItem.use != useSelection.Internal)
                     {
@@ -209,9 +209,9 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
                         resourceProperties.Properties.Add(propertyItem);
                     }
                 }
-                portItemList.Add(resourceProperties);
+                propertyItemLists.Add(resourceProperties);
             }
-            return portItemList.ToArray();
+            return propertyItemLists.ToArray();
         }
         /// <summary>
         /// Try to update an instrument property to a new value.
@@ -453,7 +453,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
             {
                 // The comparison is ordinal and case-sensitive, unlike the case-insensitive
                 // dictionary keys.
-                if (TryGetResourceName(modelResourceName, out string iModelResource) && iModelResource.Equals(resourceName))
+                if (TryGetResourceName(modelResourceName, out string userResourceName) && userResourceName.Equals(resourceName))
                 {
                     modelResourceNames.Add(modelResourceName);
                 }

@@ -169,8 +169,8 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
             {
                 // The concrete Instrument is read into a temporary and then assigned to the
                 // interface-typed out parameter, because out parameters cannot be covariant.
-                bool result = mInstrumentInstanceLibrary.TryGetValue(instanceName, out Instrument temp);
-                instrumentInstance = temp;
+                bool result = mInstrumentInstanceLibrary.TryGetValue(instanceName, out Instrument instrument);
+                instrumentInstance = instrument;
                 return result;
             }
         }

@@ -135,18 +135,18 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         /// <summary>
         /// Adds a model built from the description unless a model with that name is already in the library.
         /// </summary>
-        /// <param name="ModelDescription">An instrument model description.</param>
+        /// <param name="modelDescription">An instrument model description.</param>
         /// <returns>Always true.</returns>
-        public bool TryAddModel(ModelDescription ModelDescription)
+        public bool TryAddModel(ModelDescription modelDescription)
         {
             lock (mModelLibraryLock)
             {
                 // The check uses the model's resolved Name, the key it is added under, which comes
                 // from the identification name before the description name.
-                Model tempModelObject = new Model(ModelDescription);
-                if( ! InstrumentModelExists( tempModelObject.Name ) )
+                Model model = new Model(modelDescription);
+                if( ! InstrumentModelExists( model.Name ) )
                 {
-                    mModelLibrary.Add(tempModelObject.Name, tempModelObject);
+                    mModelLibrary.Add(model.Name, model);
                 }
                 // The result is true whether or not the model was added.
                 return true;
@@ -298,8 +298,8 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
                 // Only open the model if it's not already loaded based on the dictionary of open files.
                 if(!mInstrumentDescriptionFileDictionary.ContainsKey(modelDescriptionFileName))
                 {
-                    Model tempModelObject = new Model(modelDescriptionFileName);
-                    AddOrReplaceModelInModelLibrary(tempModelObject, alwaysOverrideIfConflict);
+                    Model model = new Model(modelDescriptionFileName);
+                    AddOrReplaceModelInModelLibrary(model, alwaysOverrideIfConflict);
 
                     // A file is recorded even if it failed to load, so it is not reopened until
                     // its write time changes.

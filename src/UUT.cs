@@ -26,9 +26,9 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
         {
         }
 
-        internal UUT(UUTDescription14 UUTDescription)
+        internal UUT(UUTDescription14 uutDescription)
         {
-            mUutDescription = UUTDescription;
+            mUutDescription = uutDescription;
         }
 
         /// <summary>

@@ -58,10 +58,10 @@ internal class UUTPort : UniquePort
     public int Instance { get; }
     public string PortName { get; }
 
-    public UUTPort(string uUTName, int instance, string portName)
-        : base($"{uUTName}.{instance}->{portName}")
+    public UUTPort(string uutName, int instance, string portName)
+        : base($"{uutName}.{instance}->{portName}")
     {
-        UUTName = uUTName;
+        UUTName = uutName;
         Instance = instance;
         PortName = portName;
     }

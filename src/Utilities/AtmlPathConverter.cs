@@ -101,15 +101,13 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
         private void ProcessXmlPathContent(string path)
         {
             var startIndex = 0;
-            // The path is only trimmed, not lowercased; the variable name does not match what
-            // happens.
-            var trimmedAndLowercasedPath = path.Trim();
+            var trimmedPath = path.Trim();
 
-            while (startIndex < trimmedAndLowercasedPath.Length)
+            while (startIndex < trimmedPath.Length)
             {
                 // Each segment ends at the next ']', so a ']' inside a quoted value breaks the
                 // split.
-                var index = trimmedAndLowercasedPath.IndexOf(']', startIndex);
+                var index = trimmedPath.IndexOf(']', startIndex);
                 if (index == -1)
                 {
                     throw new InstrumentLibraryException(string.Format(ErrorMessages.ErrorATMLPathConverterUnableToProcessPath,
@@ -118,9 +116,9 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
 
                 // Anything between one ']' and the next '[' becomes part of the next segment's
                 // identifier.
-                var tempNodeContent = trimmedAndLowercasedPath.Substring(startIndex, index + 1 - startIndex);
+                var nodeContent = trimmedPath.Substring(startIndex, index + 1 - startIndex);
 
-                if (TryProcessNodeContent(tempNodeContent, out KeyValuePair<string, PathContent>? pathContent))
+                if (TryProcessNodeContent(nodeContent, out KeyValuePair<string, PathContent>? pathContent))
                 {
                     mValues.Add(pathContent.Value);
                 }
