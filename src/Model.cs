@@ -304,8 +304,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
                 {
                     if (modelProperty.use != useSelection.Internal)
                     {
-                        PropertyItem tempProperty = modelProperty.Copy();
-                        modelPropertyItemList.Properties.Add(tempProperty);
+                        modelPropertyItemList.Properties.Add(modelProperty.Copy());
                     }
                 }
             }
@@ -340,8 +339,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
                     {
                         if (resourceProperty.use != useSelection.Internal)
                         {
-                            PropertyItem tempProperty = resourceProperty.Copy();
-                            resourcePropertyItemList.Properties.Add(tempProperty);
+                            resourcePropertyItemList.Properties.Add(resourceProperty.Copy());
                         }
                     }
                 }
@@ -452,7 +450,6 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
                 }
                 mModelNetworkList.AddInterfaceList(networkEdges);
             }
-            return;
         }
 
         private bool AtmlPathValidates(AtmlPathConverter atmlPathConverter)

@@ -407,7 +407,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.ATML
         private bool FileHasLegalExtension(string filepath)
         {
             string pattern = "^(?:" + string.Join("|", FileExtensionElements.Select(fe => Regex.Escape(fe.Extension).Replace(@"\*", ".*")).ToArray()) + ")$";
-            return System.Text.RegularExpressions.Regex.IsMatch(System.IO.Path.GetExtension(filepath), pattern, RegexOptions.IgnoreCase);
+            return Regex.IsMatch(System.IO.Path.GetExtension(filepath), pattern, RegexOptions.IgnoreCase);
         }
 
         private bool PathIsLegalFilePath(string filePath) { return FileInfoDetectsBadFilePath(filePath) == false && PathTypeMatchesTarget(filePath, this.pathType); }
@@ -430,7 +430,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.ATML
             }
         }
 
-        private static bool ContainsDriveRelativePath(string filePath) { return System.Text.RegularExpressions.Regex.IsMatch(filePath, @":[a-z]", RegexOptions.IgnoreCase); }
+        private static bool ContainsDriveRelativePath(string filePath) { return Regex.IsMatch(filePath, @":[a-z]", RegexOptions.IgnoreCase); }
 
         private static bool FileInfoDetectsBadFilePath(string filePath)
         {

@@ -22,7 +22,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
         /// </summary>
         private class ImportsInResourcesResolver : XmlUrlResolver
         {
-            public override object GetEntity(Uri absoluteUri, string role, System.Type ofObjectToReturn)
+            public override object GetEntity(Uri absoluteUri, string role, Type ofObjectToReturn)
             {
                 return null;
             }
@@ -96,8 +96,8 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
                 ValidationType = performSchemaValidation
                     ? ValidationType.Schema
                     : ValidationType.None,
-                ValidationFlags = System.Xml.Schema.XmlSchemaValidationFlags.ReportValidationWarnings |
-                                  System.Xml.Schema.XmlSchemaValidationFlags.ProcessIdentityConstraints
+                ValidationFlags = XmlSchemaValidationFlags.ReportValidationWarnings |
+                                  XmlSchemaValidationFlags.ProcessIdentityConstraints
             };
             settings.ValidationEventHandler += (sender, args) =>
             {
@@ -118,7 +118,7 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary.Utilities
                 // while the serializer reads.
                 if (schemaValidationErrors.Count != 0)
                 {
-                    throw new InstrumentLibraryException(string.Join("\n", schemaValidationErrors.ToArray()), true);
+                    throw new InstrumentLibraryException(string.Join("\n", schemaValidationErrors), true);
                 }
                 return atmlObject;
             }
